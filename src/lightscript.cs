@@ -42,10 +42,6 @@ public class lightscript : MonoBehaviour
 
         // Frames between reads are 1/readperframe; with 0.1 that is 10.
         next = hk + 1 / readperframe;
-        if (tr.x > right || tr.x<left||tr.z>up||tr.z<down||tr.y>upy||tr.y<downy)
-        {
-            mydestroy();
-        }
         // A cell spawned without a model gets a fresh genome, 0.2 energy, and a first read after
         // 1/readperframe frames regardless of hk.
         if (mcell == null)
@@ -53,6 +49,10 @@ public class lightscript : MonoBehaviour
             mcell = new cell1();
             mcell.energy = 0.2f;
             next = 1 / readperframe;
+        }
+        if (tr.x > right || tr.x<left||tr.z>up||tr.z<down||tr.y>upy||tr.y<downy)
+        {
+            mydestroy();
         }
 
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -13,6 +14,31 @@ public class lightscripttests
     static float pool()
     {
         return (float)typeof(data).GetField("energy", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+    }
+
+    static string describe(List<lightscript.gene> genes)
+    {
+        return string.Join(" ", genes.ConvertAll(g => string.Join(" ", g.genfetures)));
+    }
+
+    static List<lightscript.gene> genes(lightscript.cell1 c)
+    {
+        return ((lightscript.Dna)typeof(lightscript.cell1).GetField("mydna", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c)).genes;
+    }
+
+    [Fact]
+    public void spawn_gives_a_cell_in_the_box_its_model_and_removes_one_outside()
+    {
+        Host.buildscene();
+        lightscript inside = Host.addcell(new Vector3(0, 10, 0));
+        inside.readperframe = 0.001f;
+        Host.addcell(new Vector3(25, 10, 0));
+        Engine.PlayFrame();
+        Assert.Equal(new[] { inside }, Object.FindObjectsOfType<lightscript>());
+        Assert.Equal(0.2f, inside.mcell.energy);
+        Assert.Equal("0 0.1 2 0.1", describe(genes(inside.mcell)));
+        // The removed cell's 0.2 went back to the pool.
+        Assert.Equal(500000.2f, pool(), 0.05f);
     }
 
     [Fact]
