@@ -70,5 +70,22 @@ public static class Host
                 Console.WriteLine($"frame {f}, time {Time.time:0.00}: {cells.Length} cells hold {alpha:0.##} alpha, {beta:0.##} beta, {energy:0.###} energy");
             }
         }
+
+        // cellscript's model: genes of index 0 create stores, genes of index 7 select one.
+        cellscript.cell_mn cell = new cellscript.cell_mn();
+        applygene(cell, 0, 0.1f);
+        applygene(cell, 0, 0.5f);
+        applygene(cell, 0, 0.1f);
+        applygene(cell, 7, 0.5f);
+        applygene(cell, 7, 0.9f);
+    }
+
+    static void applygene(cellscript.cell_mn cell, int indx, float other)
+    {
+        cellscript.gene g = new cellscript.gene(false);
+        g.indx = indx;
+        g.others[0] = other;
+        g.apply(cell);
+        Console.WriteLine($"gene {indx} ({other}): stores [{string.Join(", ", cell.stores.ConvertAll(s => s.storeid))}], openstore {cell.openstore}, storeopen {cell.storeopen}, energy {cell.energy:0.#####}");
     }
 }

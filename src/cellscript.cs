@@ -166,7 +166,7 @@ public class cellscript : MonoBehaviour
         }
         public void apply(cell_mn cl)
         {
-
+            book.aplygene(this, cl);
         }
     }
     
