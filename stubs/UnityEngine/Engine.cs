@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float frameTime = 0.02f;
+        const float frameTime = 0.02f;
         internal static readonly List<GameObject> scene = new List<GameObject>();
         static HashSet<(GameObject, GameObject)> touching = new HashSet<(GameObject, GameObject)>();
 
