@@ -198,8 +198,8 @@ public class cellscript : MonoBehaviour
                     foreach(store s1 in cl.stores)
                     {
                        // Stores match when storeid lies within 5% of others[0] relative to
-                       // storeid, e.g. 0.1 matches 0.095 to 0.105; a storeid of 0 divides by zero.
-                       if( Mathf.Abs((s1.storeid-gn.others[0])/ s1.storeid)<=0.05f)
+                       // storeid, e.g. 0.1 matches 0.095 to 0.105; a storeid of 0 matches only 0.
+                       if( Mathf.Abs(s1.storeid-gn.others[0])<=0.05f*Mathf.Abs(s1.storeid))
                         {
                             flaged = false;
                             cl.energy -= 0.002;
@@ -223,7 +223,7 @@ public class cellscript : MonoBehaviour
                      
                     foreach(store s1 in cl.stores)
                     {
-                       if( Mathf.Abs((s1.storeid-gn.others[0])/ s1.storeid)<=0.05f)
+                       if( Mathf.Abs(s1.storeid-gn.others[0])<=0.05f*Mathf.Abs(s1.storeid))
                         {
                             cl.openstore = s1.storeid;
                             cl.storeopen = i;

@@ -87,6 +87,7 @@ public class lightscript : MonoBehaviour
             {
                 frameadd2(collision.gameObject.GetComponent<lightscript>().mcell, mcell);
                 Destroy(this.gameObject);
+                Destroy(mcell.obj);
             }
 
 
@@ -114,6 +115,7 @@ public class lightscript : MonoBehaviour
         if (tr.x > right || tr.x < left || tr.z > up || tr.z < down || tr.y > upy || tr.y < downy||((mcell.energy<=0.05&&mcell.shield<=0)))
         {
             mydestroy();
+            return;
         }
         // Asks the pool for resources every 0.25 seconds of game time.
         if (Time.time > next2)
@@ -126,7 +128,7 @@ public class lightscript : MonoBehaviour
         {
             readdna();
             next = hk + 1 / readperframe;
-            shield--;
+            mcell.shield--;
         }
         hk++;
 
@@ -146,6 +148,7 @@ public class lightscript : MonoBehaviour
         mcell.energy = 0;
         dh.give(a, b, c);
         Destroy(this.gameObject);
+        Destroy(mcell.obj);
     }
     public void frameadd()
     {
@@ -163,12 +166,12 @@ public class lightscript : MonoBehaviour
         public float beta;
         public float energy;
         /// <summary>
-        /// A new cell survives three collisions before its wall is hit.
+        /// A new cell's shield takes three collisions or genome reads before its wall is hit.
         /// </summary>
         public float shield = 3;
         public float wall;
         Dna mydna = new Dna();
-        GameObject obj=new GameObject();
+        public GameObject obj=new GameObject();
         public cell1()
         {
             mydna.setfirstdna();
@@ -264,7 +267,7 @@ public class lightscript : MonoBehaviour
                 return;
             }
             int v = (int)Random.Range(0, 3f);
-            int ii = (int)Random.Range(0, (float)genes.Count);
+            int ii = Random.Range(0, genes.Count);
             if (genes.Count == 0) { v = 0; }
             switch (v)
             {
@@ -336,7 +339,7 @@ public class lightscript : MonoBehaviour
         {
 
             float ii = genfetures.Length;
-            int i = (int)Random.Range(0, ii);
+            int i = Random.Range(0, (int)ii);
             // Scales one feature by a random factor of about -15 to 15, so the sign can flip and
             // the type can change.
             genfetures[i] = genfetures[i] * (Random.Range(-15000f, 15000f) / Random.Range(1000f, 19000f));
@@ -455,6 +458,7 @@ public class lightscript : MonoBehaviour
                             material = new Material(Shader.Find("Standard"));
                             rnd.material.CopyPropertiesFromMaterial(material);
                             material.color = color;
+                            Destroy(rnd.material);
                             rnd.material = material;
                         }
                     }
@@ -615,6 +619,7 @@ public class lightscript : MonoBehaviour
                 Material material = new Material(Shader.Find("Standard"));
                 r.material.CopyPropertiesFromMaterial(material);
                 material.color = color;
+                Destroy(r.material);
                 r.material = material;
                 return;
             }

@@ -202,6 +202,14 @@ public class lightscripttests
         Assert.Equal(500030.04f, pool(), 0.05f);
         Engine.PlayFrame();
         Assert.Empty(Object.FindObjectsOfType<lightscript>());
+        // The runner was removed as its grant fell due: it takes none, and all it held is back.
+        Assert.Equal(500031.04f, pool(), 0.05f);
+        // A cell that never collides spends its shield on genome reads, then starves.
+        cell(0, 10, 0, new lightscript.cell1 { energy = 0.04f }).readperframe = 1;
+        for (int f = 0; f < 10; f++) { Engine.PlayFrame(); }
+        Assert.Empty(Object.FindObjectsOfType<lightscript>());
+        // Each model's own empty object leaves with its cell.
+        Assert.Null(GameObject.Find("New Game Object"));
     }
 
     [Fact]

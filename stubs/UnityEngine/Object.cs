@@ -24,11 +24,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The object gets no more messages and leaves the scene at the end of the frame.
+        /// A game object gets no more messages and leaves the scene at the end of the frame; a
+        /// material holds nothing for the stand-in to release.
         /// </summary>
-        public static void Destroy(GameObject obj)
+        public static void Destroy(Object obj)
         {
-            obj.destroyed = true;
+            if (obj is GameObject g) { g.destroyed = true; }
         }
 
         public static T[] FindObjectsOfType<T>() where T : Component
@@ -129,7 +130,7 @@ namespace UnityEngine
         public Material material;
     }
 
-    public class Material
+    public class Material : Object
     {
         public Color color = new Color(1, 1, 1, 1);
         public Material(Shader shader) { }
