@@ -15,13 +15,13 @@ public class lightscript : MonoBehaviour
     public static float max = 7;
     public static int numgen = 2;
     public float shield;
-    private float next2;
+    private float nextgrant;
     private float next;
 
     public GameObject dat;
     data dh;
 
-    private float hk = 0;
+    private float framecount = 0;
     // Start is called before the first frame update
     void Start()
     {
@@ -38,12 +38,12 @@ public class lightscript : MonoBehaviour
 
         // A random starting frame count spreads genome reads over frames instead of reading every
         // cell on the same frame.
-        hk = Random.Range(0, 100);
+        framecount = Random.Range(0, 100);
 
         // Frames between reads are 1/readperframe; with 0.1 that is 10.
-        next = hk + 1 / readperframe;
+        next = framecount + 1 / readperframe;
         // A cell spawned without a model gets a fresh genome, 0.2 energy, and a first read after
-        // 1/readperframe frames regardless of hk.
+        // 1/readperframe frames regardless of framecount.
         if (mcell == null)
         {
             mcell = new cell1();
@@ -118,19 +118,19 @@ public class lightscript : MonoBehaviour
             return;
         }
         // Asks the pool for resources every 0.25 seconds of game time.
-        if (Time.time > next2)
+        if (Time.time > nextgrant)
         {
              frameadd();
-            next2 = Time.time + (.25f);
+            nextgrant = Time.time + (.25f);
         }
-        // hk counts frames, so reads happen every 1/readperframe frames rather than by time.
-        if (hk > next)
+        // Reads go by framecount, every 1/readperframe frames, rather than by time.
+        if (framecount > next)
         {
             readdna();
-            next = hk + 1 / readperframe;
+            next = framecount + 1 / readperframe;
             mcell.shield--;
         }
-        hk++;
+        framecount++;
 
     }
     /// <summary>
@@ -465,7 +465,7 @@ public class lightscript : MonoBehaviour
                     g1.GetComponent<lightscript>().mcell = c1;
                     g1.GetComponent<lightscript>().frameadd();
                     g1.GetComponent<lightscript>().readdna(false);
-                    // The child's first read comes 1/readperframe frames after hk 0.
+                    // The child's first read comes 1/readperframe frames after framecount 0.
                     g1.GetComponent<lightscript>().next = 1 / g.GetComponent<lightscript>().readperframe;
                     return;
                     
