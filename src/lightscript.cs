@@ -353,16 +353,16 @@ public class lightscript : MonoBehaviour
         {
             // Types above 7 fall through every branch and do nothing.
             float type = Mathf.Abs(Mathf.Round(genfetures[0]));
-            float coorect = genfetures[1];
+            float amount = genfetures[1];
             // Feeding on alpha works only below y = 25: each alpha burned gives 3 energy, less a
             // 0.05 fee.
             if (type == 0)
             {
-                coorect = Mathf.Abs(coorect);
-                if (g.GetComponent<Rigidbody>().position.y < 25 && c.alpa > Mathf.Abs(coorect) && c.energy >= 0.05f)
+                amount = Mathf.Abs(amount);
+                if (g.GetComponent<Rigidbody>().position.y < 25 && c.alpa > Mathf.Abs(amount) && c.energy >= 0.05f)
                 {
-                    c.alpa = c.alpa - coorect;
-                        c.energy = c.energy + burnreturnalpha(coorect)-0.05f;
+                    c.alpa = c.alpa - amount;
+                        c.energy = c.energy + burnreturnalpha(amount)-0.05f;
                     giveback(g, .05f);
                 }
                 else
@@ -384,11 +384,11 @@ public class lightscript : MonoBehaviour
             // Feeding on beta works only above y = 25 and gives 5 energy per beta.
             if (type == 1)
             {
-                coorect = Mathf.Abs(coorect);
-                if (g.GetComponent<Rigidbody>().position.y > 25 && c.beta > Mathf.Abs(coorect)&& c.energy > 0.05f)
+                amount = Mathf.Abs(amount);
+                if (g.GetComponent<Rigidbody>().position.y > 25 && c.beta > Mathf.Abs(amount)&& c.energy > 0.05f)
                 {
-                    c.beta = c.beta - coorect;
-                        c.energy = c.energy + burnreturnbeta(coorect)-0.05f;
+                    c.beta = c.beta - amount;
+                        c.energy = c.energy + burnreturnbeta(amount)-0.05f;
                     giveback(g, .05f);
                 }
                 else
@@ -412,14 +412,14 @@ public class lightscript : MonoBehaviour
             {
                 if (copyt)
                 {
-                    coorect = Mathf.Abs(coorect);
+                    amount = Mathf.Abs(amount);
                     // With less energy than asked and more than 0.09, the parent gives all it has
                     // and is left with 0.
-                    if (c.energy < coorect)
+                    if (c.energy < amount)
                     {
                         if (c.energy > .09)
                         {
-                            coorect = c.energy;
+                            amount = c.energy;
                         }
                         else
                         {
@@ -439,14 +439,14 @@ public class lightscript : MonoBehaviour
                     }
                     // The child's energy is taken from the parent and paid to the pool here;
                     // frameadd on the child counts it back in.
-                    giveback(g, Mathf.Abs(coorect));
-                    c.energy = c.energy - coorect;
+                    giveback(g, Mathf.Abs(amount));
+                    c.energy = c.energy - amount;
 
                     Vector3 v = new Vector3(g.transform.position.x, g.transform.position.y, g.transform.position.z);
                     GameObject g1 = Instantiate(g, v, Quaternion.identity);
                     g1.GetComponent<Transform>().localScale = new Vector3(3.5f, 3.5f, 3.5f);
                     cell1 c1 = g.GetComponent<lightscript>().mcell.copy();
-                    c1.energy = coorect;
+                    c1.energy = amount;
                     Material material;
                     if (c1.mutat(g))
                     {
@@ -477,11 +477,11 @@ public class lightscript : MonoBehaviour
 
                 // Movement along x costs |amount| and adds a velocity change from calcvelocity;
                 // the sign of the amount sets the direction.
-                if (c.energy < Mathf.Abs(coorect))
+                if (c.energy < Mathf.Abs(amount))
                 {
                     if (c.energy > .03)
                     {
-                        coorect = c.energy;
+                        amount = c.energy;
                     }
                     else
                     {
@@ -499,10 +499,10 @@ public class lightscript : MonoBehaviour
                     }
 
                 }
-                giveback(g, Mathf.Abs(coorect));
-                c.energy = c.energy - Mathf.Abs(coorect);
+                giveback(g, Mathf.Abs(amount));
+                c.energy = c.energy - Mathf.Abs(amount);
                 Vector3 v1 = g.GetComponent<Rigidbody>().velocity;
-                Vector3 vnew = new Vector3(v1.x + calcvelocity(coorect, g), v1.y, v1.z);
+                Vector3 vnew = new Vector3(v1.x + calcvelocity(amount, g), v1.y, v1.z);
                 g.GetComponent<Rigidbody>().velocity = vnew;
 
                 return;
@@ -510,11 +510,11 @@ public class lightscript : MonoBehaviour
             if (type == 4)
             {
 
-                if (c.energy < Mathf.Abs(coorect))
+                if (c.energy < Mathf.Abs(amount))
                 {
                     if (c.energy > .03)
                     {
-                        coorect = c.energy;
+                        amount = c.energy;
                     }
                     else
                     {
@@ -532,10 +532,10 @@ public class lightscript : MonoBehaviour
                     }
 
                 }
-                giveback(g, Mathf.Abs(coorect));
-                c.energy = c.energy - Mathf.Abs(coorect);
+                giveback(g, Mathf.Abs(amount));
+                c.energy = c.energy - Mathf.Abs(amount);
                 Vector3 v2 = g.GetComponent<Rigidbody>().velocity;
-                Vector3 vnew2 = new Vector3(v2.x, v2.y + calcvelocity(coorect, g), v2.z);
+                Vector3 vnew2 = new Vector3(v2.x, v2.y + calcvelocity(amount, g), v2.z);
                 g.GetComponent<Rigidbody>().velocity = vnew2;
 
                 return;
@@ -543,11 +543,11 @@ public class lightscript : MonoBehaviour
             if (type == 5)
             {
 
-                if (c.energy < Mathf.Abs(coorect))
+                if (c.energy < Mathf.Abs(amount))
                 {
                     if (c.energy > .03)
                     {
-                        coorect = c.energy;
+                        amount = c.energy;
                     }
                     else
                     {
@@ -565,10 +565,10 @@ public class lightscript : MonoBehaviour
                     }
 
                 }
-                giveback(g, Mathf.Abs(coorect));
-                c.energy = c.energy - Mathf.Abs(coorect);
+                giveback(g, Mathf.Abs(amount));
+                c.energy = c.energy - Mathf.Abs(amount);
                 Vector3 v3 = g.GetComponent<Rigidbody>().velocity;
-                Vector3 vnew3 = new Vector3(v3.x, v3.y, v3.z + calcvelocity(coorect, g));
+                Vector3 vnew3 = new Vector3(v3.x, v3.y, v3.z + calcvelocity(amount, g));
                 g.GetComponent<Rigidbody>().velocity = vnew3;
 
                 return;
@@ -576,11 +576,11 @@ public class lightscript : MonoBehaviour
             if (type == 6)
             {
 
-                if (c.energy < Mathf.Abs(coorect))
+                if (c.energy < Mathf.Abs(amount))
                 {
                     if (c.energy > .03)
                     {
-                        coorect = c.energy;
+                        amount = c.energy;
                     }
                     else
                     {
@@ -598,10 +598,10 @@ public class lightscript : MonoBehaviour
                     }
 
                 }
-                giveback(g, Mathf.Abs(coorect));
-                c.energy = c.energy - Mathf.Abs(coorect);
+                giveback(g, Mathf.Abs(amount));
+                c.energy = c.energy - Mathf.Abs(amount);
                 // Adds 3 mass per energy spent; a negative amount lowers the mass.
-                g.GetComponent<Rigidbody>().mass = g.GetComponent<Rigidbody>().mass + coorect * 3;
+                g.GetComponent<Rigidbody>().mass = g.GetComponent<Rigidbody>().mass + amount * 3;
                 if (g.GetComponent<Rigidbody>().mass > 1)
                 {
                     g.GetComponent<Rigidbody>().transform.localScale = new Vector3(5.5f, 5.5f, 5.5f);
@@ -625,11 +625,11 @@ public class lightscript : MonoBehaviour
             }
             if (type == 7)//wall
             {
-                if (c.energy < Mathf.Abs(coorect))
+                if (c.energy < Mathf.Abs(amount))
                 {
                     if (c.energy > .03)
                     {
-                        coorect = c.energy;
+                        amount = c.energy;
                     }
                     else
                     {
@@ -647,10 +647,10 @@ public class lightscript : MonoBehaviour
                     }
 
                 }
-                giveback(g, Mathf.Abs(coorect));
-                c.energy = c.energy - Mathf.Abs(coorect);
+                giveback(g, Mathf.Abs(amount));
+                c.energy = c.energy - Mathf.Abs(amount);
                 // Wall strength grows by the signed amount, so a negative gene weakens the wall.
-                c.wall = c.wall + coorect;
+                c.wall = c.wall + amount;
             }
 
         }
