@@ -80,7 +80,7 @@ public class lightscript : MonoBehaviour
             }
             // Wall damage equals the other body's mass; a cell lighter than the other loses 50
             // more.
-            mcell.wall = mcell.wall - ((1+ collision.gameObject.GetComponent<Rigidbody>().mass) - 1f);
+            mcell.wall = mcell.wall - collision.gameObject.GetComponent<Rigidbody>().mass;
             // A cell is absorbed only if its own wall has failed while the other's still holds;
             // its resources move to the survivor before the object is removed.
             if (mcell.wall <= 0&&collision.gameObject.GetComponent<lightscript>().mcell.wall>0)
@@ -121,7 +121,7 @@ public class lightscript : MonoBehaviour
         if (Time.time > nextgrant)
         {
              frameadd();
-            nextgrant = Time.time + (.25f);
+            nextgrant = Time.time + .25f;
         }
         // Reads go by framecount, every 1/readperframe frames, rather than by time.
         if (framecount > next)
@@ -241,7 +241,6 @@ public class lightscript : MonoBehaviour
         public Dna copy()
         {
             Dna a = new Dna();
-            a.genes = new List<gene>();
             foreach (gene g in genes)
             {
                 a.add(g.copy());
@@ -299,8 +298,7 @@ public class lightscript : MonoBehaviour
         {
             if (m != null)
             {
-                gene aaa = m.copy();
-                genfetures = aaa.genfetures;
+                genfetures = m.copy().genfetures;
             }
             else
             {
@@ -329,7 +327,7 @@ public class lightscript : MonoBehaviour
             for (int i = 0; i < genfetures.Length; i++)
             {
 
-                g.genfetures[i] = genfetures[i] + 0;
+                g.genfetures[i] = genfetures[i];
 
 
             }
@@ -338,8 +336,7 @@ public class lightscript : MonoBehaviour
         public void mutat()
         {
 
-            float ii = genfetures.Length;
-            int i = Random.Range(0, (int)ii);
+            int i = Random.Range(0, genfetures.Length);
             // Scales one feature by a random factor of about -15 to 15, so the sign can flip and
             // the type can change.
             genfetures[i] = genfetures[i] * (Random.Range(-15000f, 15000f) / Random.Range(1000f, 19000f));
@@ -359,7 +356,7 @@ public class lightscript : MonoBehaviour
             if (type == 0)
             {
                 amount = Mathf.Abs(amount);
-                if (g.GetComponent<Rigidbody>().position.y < 25 && c.alpa > Mathf.Abs(amount) && c.energy >= 0.05f)
+                if (g.GetComponent<Rigidbody>().position.y < 25 && c.alpa > amount && c.energy >= 0.05f)
                 {
                     c.alpa = c.alpa - amount;
                         c.energy = c.energy + burnreturnalpha(amount)-0.05f;
@@ -385,7 +382,7 @@ public class lightscript : MonoBehaviour
             if (type == 1)
             {
                 amount = Mathf.Abs(amount);
-                if (g.GetComponent<Rigidbody>().position.y > 25 && c.beta > Mathf.Abs(amount)&& c.energy > 0.05f)
+                if (g.GetComponent<Rigidbody>().position.y > 25 && c.beta > amount&& c.energy > 0.05f)
                 {
                     c.beta = c.beta - amount;
                         c.energy = c.energy + burnreturnbeta(amount)-0.05f;
@@ -442,8 +439,7 @@ public class lightscript : MonoBehaviour
                     giveback(g, Mathf.Abs(amount));
                     c.energy = c.energy - amount;
 
-                    Vector3 v = new Vector3(g.transform.position.x, g.transform.position.y, g.transform.position.z);
-                    GameObject g1 = Instantiate(g, v, Quaternion.identity);
+                    GameObject g1 = Instantiate(g, g.transform.position, Quaternion.identity);
                     g1.GetComponent<Transform>().localScale = new Vector3(3.5f, 3.5f, 3.5f);
                     cell1 c1 = g.GetComponent<lightscript>().mcell.copy();
                     c1.energy = amount;
@@ -685,7 +681,7 @@ public class lightscript : MonoBehaviour
             }
             else
             {
-                vfloat = -1f* Mathf.Sqrt(-e * 2f / mass) * 10f;
+                vfloat = -Mathf.Sqrt(-e * 2f / mass) * 10f;
             }
             return vfloat;
         }
